@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class DetectionScript : MonoBehaviour
+{
+
+    /// <summary>
+    /// Logs whatever enters this object's 2D trigger and does nothing else.
+    /// </summary>
+    private void OnTriggerEnter2D(Collider2D collision)
+    {
+        var game_object = collision.gameObject;
+        Debug.Log("Triggered with: " + game_object);
+    }
+}
