@@ -5,7 +5,7 @@ namespace UnityEngine.UI
 {
     public class Button : MonoBehaviour
     {
-        public ButtonClickedEvent onClick { get; } = new ButtonClickedEvent();
+        public ButtonClickedEvent onClick { get; } = new();
 
         public class ButtonClickedEvent
         {

@@ -22,8 +22,8 @@ namespace UnityEngine
 
     public class GameObject
     {
-        internal static readonly List<GameObject> all = new List<GameObject>();
-        internal readonly List<Component> components = new List<Component>();
+        internal static readonly List<GameObject> all = new();
+        internal readonly List<Component> components = new();
         public string name;
         public Transform transform { get; }
         public bool activeSelf { get; private set; } = true;
@@ -67,11 +67,7 @@ namespace UnityEngine
     {
         public float x, y;
 
-        public Vector2(float x, float y)
-        {
-            this.x = x;
-            this.y = y;
-        }
+        public Vector2(float x, float y) => (this.x, this.y) = (x, y);
 
         public static Vector2 operator *(Vector2 a, float d) => new Vector2(a.x * d, a.y * d);
         public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0);
@@ -84,12 +80,7 @@ namespace UnityEngine
         public static Vector3 zero => new Vector3(0, 0, 0);
         public static Vector3 back => new Vector3(0, 0, -1);
 
-        public Vector3(float x, float y, float z)
-        {
-            this.x = x;
-            this.y = y;
-            this.z = z;
-        }
+        public Vector3(float x, float y, float z) => (this.x, this.y, this.z) = (x, y, z);
 
         public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
         public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
@@ -113,8 +104,8 @@ namespace UnityEngine
     // the one frame after it was pressed or released.
     public static class Input
     {
-        static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
-        static readonly HashSet<KeyCode> pressed = new HashSet<KeyCode>(), released = new HashSet<KeyCode>();
+        static readonly Dictionary<string, float> axes = new();
+        static readonly HashSet<KeyCode> pressed = new(), released = new();
 
         public static float GetAxis(string axisName) => axes.GetValueOrDefault(axisName);
         public static bool GetKeyDown(KeyCode key) => pressed.Contains(key);
@@ -124,16 +115,14 @@ namespace UnityEngine
         public static void Press(KeyCode key) => pressed.Add(key);
         public static void Release(KeyCode key) => released.Add(key);
 
-        internal static void ClearKeys()
+        internal static void Clear(bool axesToo)
         {
             pressed.Clear();
             released.Clear();
-        }
-
-        internal static void Clear()
-        {
-            axes.Clear();
-            ClearKeys();
+            if (axesToo)
+            {
+                axes.Clear();
+            }
         }
     }
 
@@ -160,7 +149,7 @@ namespace UnityEngine
 
     public class Animator : Component
     {
-        readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
+        readonly Dictionary<string, bool> bools = new();
 
         public void SetBool(string name, bool value) => bools[name] = value;
         public bool GetBool(string name) => bools.GetValueOrDefault(name);
@@ -236,14 +225,14 @@ namespace UnityEngine
     // The player loop: what the engine does each frame for every object active with its parents.
     public static class Engine
     {
-        static HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
+        static HashSet<(Collider2D, Collider2D)> touching = new();
 
         // Empties the scene, so that a new one can be built.
         public static void Clear()
         {
             GameObject.all.Clear();
             touching.Clear();
-            Input.Clear();
+            Input.Clear(true);
         }
 
         public static void Frame()
@@ -263,25 +252,23 @@ namespace UnityEngine
                 from a in colliders where a.GetComponent<Rigidbody2D>() != null
                 from b in colliders where b.isTrigger && b != a && a.Overlaps(b)
                 select (a, b));
-            foreach (var (a, b) in now.Except(touching))
-            {
-                Send(a.gameObject, "OnTriggerEnter2D", b);
-                Send(b.gameObject, "OnTriggerEnter2D", a);
-            }
-            foreach (var (a, b) in touching.Except(now))
-            {
-                Send(a.gameObject, "OnTriggerExit2D", b);
-                Send(b.gameObject, "OnTriggerExit2D", a);
-            }
+            Send(now.Except(touching), "OnTriggerEnter2D");
+            Send(touching.Except(now), "OnTriggerExit2D");
             touching = now;
-            Input.ClearKeys();
+            Input.Clear(false);
         }
 
         internal static IEnumerable<T> Active<T>() =>
             GameObject.all.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<T>());
 
-        static void Send(GameObject target, string message, object argument) =>
-            target.components.OfType<MonoBehaviour>().ToList().ForEach(b => Send(b, message, argument));
+        // Tells the scripts of both objects of each pair about the other's collider.
+        static void Send(IEnumerable<(Collider2D a, Collider2D b)> pairs, string message)
+        {
+            foreach (var (self, other) in pairs.SelectMany(p => new[] { p, (p.b, p.a) }).ToList())
+            {
+                self.gameObject.components.OfType<MonoBehaviour>().ToList().ForEach(b => Send(b, message, other));
+            }
+        }
 
         // Calls the script's method of that name, private ones too, as Unity does.
         static void Send(MonoBehaviour target, string message, params object[] arguments) =>
