@@ -60,9 +60,8 @@ public class PlayerMovement : NetworkBehaviour
         }
 
 
-        // Velocity is scaled by deltaTime, so speed in practice depends on frame rate; 200 * 1.5 *
-        // 0.016 is about 4.8 units per second.
-        rb.velocity = movementDirection * movementSpeed * ssm * Time.deltaTime;
+        // Scaled by the fixed step, not the frame's time, so speed is the same at any frame rate.
+        rb.velocity = movementDirection * movementSpeed * ssm * Time.fixedDeltaTime;
 
         // Sprint starts only on the press frame and needs at least 1 stamina, so holding shift
         // after recovering does nothing.
