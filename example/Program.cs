@@ -18,7 +18,7 @@ public class Scene
     Slider slider;
     GameObject player, sprite, camera;
     PlayerMovement movement;
-    DoorTrigger doorA, doorB;
+    public DoorTrigger doorA, doorB;
     public MeshFilter fieldOfView;
     int frames;
 

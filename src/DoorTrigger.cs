@@ -6,6 +6,7 @@ public class DoorTrigger : MonoBehaviour
     [SerializeField] DoorAnimated door2;
     [HideInInspector]public bool toggle1;
     bool isNear;
+    int nearCount;
     [SerializeField] public bool Doorlock;
     [SerializeField] public bool OverRide;
 
@@ -20,13 +21,13 @@ public class DoorTrigger : MonoBehaviour
     {
         // toggle1 records the last command sent, so open and close calls happen only when the
         // state flips.
-        if (toggle1 == true && isNear == false && Doorlock == false)
+        if (toggle1 == true && isNear == false && Doorlock == false && AirDoorlock == false)
         {
             door.CloseDoor();
             door2.CloseDoor();
             toggle1 = false;
         }
-        else if(toggle1 == false && isNear == true && Doorlock == false)
+        else if(toggle1 == false && isNear == true && Doorlock == false && AirDoorlock == false)
         {
             door.OpenDoor();
             door2.OpenDoor();
@@ -60,13 +61,12 @@ public class DoorTrigger : MonoBehaviour
 
     private void OnTriggerEnter2D(Collider2D collision)
     {
-        // Any collider entering or leaving sets the flag, so with two bodies inside, the first
-        // exit marks the door as not near.
+        nearCount++;
         isNear = true;
     }
 
     private void OnTriggerExit2D(Collider2D collision)
     {
-        isNear = false;
+        isNear = --nearCount > 0;
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using UnityEngine;
 using Xunit;
 
 // The engine's state is static, so the tests run one at a time, each in a fresh scene.
@@ -79,13 +80,23 @@ public class SceneTests
     {
         var scene = Play("wait 1", "host", "move 1 0", "wait 40", "move 0 0");
         Assert.Contains("Door A open open, Door B closed closed", scene.Run("wait 2"));
+        // The airlock's lock holds it shut, on even frames too.
+        scene.doorA.AirDoorlock = true;
+        Assert.Contains("Door A closed closed", scene.Run("wait 2"));
+        scene.doorA.AirDoorlock = false;
         scene.Run("lock 1");
         Assert.Contains("Door A closed closed", scene.Run("wait 1"));
         scene.Run("override 1");
         Assert.Contains("Door A open open", scene.Run("wait 1"));
         scene.Run("lock 0");
+        // It stays open until the last of two bodies leaves.
+        var other = new GameObject("Player 2");
+        other.AddComponent<Collider2D>();
+        other.AddComponent<Rigidbody2D>().transform.localPosition = new(4, 2, 0);
         scene.Run("move -1 0");
-        Assert.Contains("Door A closed closed", scene.Run("wait 20"));
+        Assert.Contains("Door A open open", scene.Run("wait 20"));
+        other.SetActive(false);
+        Assert.Contains("Door A closed closed", scene.Run("wait 2"));
     }
 
     [Fact]
