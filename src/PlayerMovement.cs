@@ -40,23 +40,19 @@ public class PlayerMovement : NetworkBehaviour
         inputVertical = Input.GetAxis("Vertical");
         if (inputHorizontal < 0)
         {
-            GameObject sprite = sSprite;
-            sprite.transform.localRotation = Quaternion.Euler(0f, 0f, 90);
+            sSprite.transform.localRotation = Quaternion.Euler(0f, 0f, 90);
         }
         else if (inputHorizontal > 0)
         {
-            GameObject sprite = sSprite;
-            sprite.transform.localRotation = Quaternion.Euler(0f, 0f, -90);
+            sSprite.transform.localRotation = Quaternion.Euler(0f, 0f, -90);
         }
         else if (inputVertical < 0)
         {
-            GameObject sprite = sSprite;
-            sprite.transform.localRotation = Quaternion.Euler(0f, 0f, 180);
+            sSprite.transform.localRotation = Quaternion.Euler(0f, 0f, 180);
         }
         else if (inputVertical > 0)
         {
-            GameObject sprite = sSprite;
-            sprite.transform.localRotation = Quaternion.Euler(0f, 0f, 0);
+            sSprite.transform.localRotation = Quaternion.Euler(0f, 0f, 0);
         }
 
 
