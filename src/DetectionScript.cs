@@ -8,7 +8,6 @@ public class DetectionScript : MonoBehaviour
     /// </summary>
     private void OnTriggerEnter2D(Collider2D collision)
     {
-        var game_object = collision.gameObject;
-        Debug.Log("Triggered with: " + game_object);
+        Debug.Log("Triggered with: " + collision.gameObject);
     }
 }
