@@ -5,8 +5,8 @@ public class DoorTrigger : MonoBehaviour
     [SerializeField] DoorAnimated door;
     [SerializeField] DoorAnimated door2;
     [HideInInspector]public bool toggle1;
-    bool isNear;
     int nearCount;
+    bool isNear => nearCount > 0;
     [SerializeField] public bool Doorlock;
     [SerializeField] public bool OverRide;
 
@@ -62,11 +62,10 @@ public class DoorTrigger : MonoBehaviour
     private void OnTriggerEnter2D(Collider2D collision)
     {
         nearCount++;
-        isNear = true;
     }
 
     private void OnTriggerExit2D(Collider2D collision)
     {
-        isNear = --nearCount > 0;
+        nearCount--;
     }
 }
